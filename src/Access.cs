@@ -46,7 +46,7 @@ namespace FormPrincipal
 
         public String getNpgsqlStringDeConexao()
         {
-	        return "Server=" + this.host + ";Port=" + this.porta + ";User Id=" + this.usuario + ";Password=" + this.senha + ";Database=" + this.nomeBD + ";Preload Reader = true;";
+	        return "Server=" + this.host + ";Port=" + this.porta + ";User Id=" + this.usuario + ";Password=" + this.senha + ";Database=" + this.nomeBD + ";";
         }
 
         public String getODBCStringDeConexao()

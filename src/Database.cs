@@ -39,7 +39,7 @@ namespace FormPrincipal
                 if (enableMessages)
                     Console.WriteLine("Conexão Npgsql completada com sucesso.");
             }
-            catch (OdbcException ex)
+            catch (NpgsqlException ex)
             {
                 Console.WriteLine("Exceção ocorrida na conexão. Mensagem: " + ex.Message + "\n\nStackTrace: " + ex.StackTrace);
             }
