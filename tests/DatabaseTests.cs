@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using FormPrincipal;
+using Npgsql;
 using Xunit;
 
 // Runs against the database that start-db.sh sets up; the tests of one class run one at a time.
@@ -28,9 +29,14 @@ public class DatabaseTests
     }
 
     [Fact]
-    public void Connects_AndAnswersAQuery()
+    public void Connects_AndAnswersAQuery_OrReportsAFailedConnection()
     {
-        Assert.Equal(2, new Database().selection("SELECT 1 + 1").Tables[0].Rows[0][0]);
+        Database db = new Database();
+        Assert.Equal(2, db.selection("SELECT 1 + 1").Tables[0].Rows[0][0]);
+        db.selection("ALTER ROLE postgres VALID UNTIL '2000-01-01'");
+        NpgsqlConnection.ClearAllPools();
+        try { new Database(); }
+        finally { db.selection("ALTER ROLE postgres VALID UNTIL 'infinity'"); }
     }
 
     [Fact]
