@@ -24,8 +24,8 @@ namespace FormPrincipal
 
 
             informationDB = new Access(host, porta, usuario, senha, nomeDB);
-            connectionToDB();
 	        enableMessages = true;
+            connectionToDB();
         }
 
 
