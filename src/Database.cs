@@ -134,7 +134,7 @@ namespace FormPrincipal
             DataSet _DataSet = new DataSet();
 
             da.Fill(_DataSet);
-            ArrayList records2 = new ArrayList();
+            ArrayList records = new ArrayList();
 
             for (int i = 0, len = _DataSet.Tables[0].Rows.Count, len2 = _DataSet.Tables[0].Columns.Count; i < len; i++)
             {
@@ -145,13 +145,13 @@ namespace FormPrincipal
                     record[j] = _DataSet.Tables[0].Rows[i][j].ToString();
                 }
 
-                records2.Add(record);
+                records.Add(record);
             }
 
             da.Dispose();
             da = null;
 
-            return records2;
+            return records;
         }
 
         public DataSet selection(String table, String[] fields, Boolean putQuotationMarksOnTheFields, String condition)
